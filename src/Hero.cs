@@ -29,6 +29,11 @@ public class Hero : MonoBehaviour
         heroAnimator = transform.GetChild(0).GetComponent<Animator>();
     }
 
+    void Update()
+    {
+        SwapPosition();
+    }
+
     void StartMoving()
     {
         canMove = true;

@@ -48,7 +48,7 @@ public class MainMenuManager : MonoBehaviour
 
     public void ShowPrivacyPolicy()
     {
-
+        privacyPolicy.SetActive(true);
     }
 
     public void OpenPrivacyPolicyLink()
