@@ -48,9 +48,7 @@ namespace UnityEngine
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
         /// <summary>Degrees, turned about z, then x, then y.</summary>
-        public static Quaternion Euler(float x, float y, float z) => Turn(0, 1, 0, y) * Turn(1, 0, 0, x) * Turn(0, 0, 1, z);
-
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
+        public static Quaternion Euler(Vector3 euler) => Turn(0, 1, 0, euler.y) * Turn(1, 0, 0, euler.x) * Turn(0, 0, 1, euler.z);
 
         static Quaternion Turn(float ax, float ay, float az, float degrees)
         {
