@@ -25,9 +25,10 @@ public class HeroCamera : MonoBehaviour
     }
 
     /// <summary>
-    /// Eases the camera toward the hero's x plus distanceOffset each frame. Both x values are
-    /// rounded to two decimals, and the loop stops when their difference equals either the offset
-    /// or the offset minus remainingDistance. Then it raises cameraFollowComplete_Event.
+    /// Eases the camera toward the hero's x plus distanceOffset each frame. Both x values and their
+    /// difference are rounded to two decimals, and the loop stops when the difference equals either
+    /// the offset or the offset minus remainingDistance, rounded alike. Then it raises
+    /// cameraFollowComplete_Event.
     /// </summary>
     IEnumerator FollowHeroRoutine()
     {
@@ -38,11 +39,11 @@ public class HeroCamera : MonoBehaviour
             transform.position = Vector3.Lerp(transform.position,new Vector3(hero.position.x,transform.position.y,transform.position.z)+distanceOffset,cameraLerpSpeed*Time.deltaTime);
             float x = float.Parse(transform.position.x.ToString("##.##"));
             float hX = float.Parse(hero.position.x.ToString("##.##"));
-            difference = x - hX;
+            difference = (float)System.Math.Round(x - hX, 2);
             
             // With the default 10.3 and an offset x of 12, the loop stops once the difference
             // reaches 1.7.
-            if(difference == distanceOffset.x-remainingDistance)
+            if(difference == (float)System.Math.Round(distanceOffset.x-remainingDistance, 2))
             {
                 break;
             }

@@ -50,10 +50,10 @@ public class StickCreator : MonoBehaviour
                 StickHeroSoundManager.instance.PlayStickCreationSound();
             }
 
-            else if (Input.GetMouseButtonUp(0) && rotationComplete == false)
+            else if (Input.GetMouseButtonUp(0) && rotationComplete == false && canCreateStick)
             {
                 // Clearing canCreateStick stops further growth, so a second press cannot lengthen
-                // the stick after release.
+                // the stick after release, and a second release cannot start another turn.
                 canCreateStick = false;
                 StickHeroSoundManager.instance.StopStickCreationSound();
                 // Start rotating the stick here
@@ -65,12 +65,13 @@ public class StickCreator : MonoBehaviour
     IEnumerator RotateStick()
     {
         // A target of -90 degrees reads back from eulerAngles as 270. Lerp by a per-frame factor
-        // eases the stick toward it.
-        while (stick.transform.rotation.eulerAngles.z != 270)
+        // eases the stick toward it but may never reach it exactly, so it is set flat once close.
+        while (System.Math.Abs(stick.transform.rotation.eulerAngles.z - 270) > 0.1f)
         {
             stick.transform.rotation = Quaternion.Lerp(stick.transform.rotation, Quaternion.Euler(new Vector3(0, 0, -90)), stickRotationSpeed * Time.deltaTime);
             yield return null;
         }
+        stick.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -90));
         // Raised only once the stick has reached its target angle.
         gameEventManager_Master.stickRotated_Event();
 
@@ -100,11 +101,12 @@ public class StickCreator : MonoBehaviour
     }
 
     /// <summary>
-    /// On game over the stick keeps turning toward -180 degrees, past flat.
+    /// On game over the stick keeps turning toward -180 degrees, past flat, until it reads close
+    /// to 180.
     /// </summary>
     IEnumerator RotateStickGameOverRoutine()
     {
-        while (stick.transform.rotation.eulerAngles.z != 360)
+        while (System.Math.Abs(stick.transform.rotation.eulerAngles.z - 180) > 0.1f)
         {
             stick.transform.rotation = Quaternion.Lerp(stick.transform.rotation, Quaternion.Euler(new Vector3(0, 0, -180)), stickRotationSpeed * Time.deltaTime);
             yield return null;

@@ -139,11 +139,15 @@ public class GameTests
         Assert.Contains(sound, AudioSource.played);
         var length = Stick.localScale.y;
         Assert.InRange(length, 0.4f, 0.6f);
+        int rotated = 0;
+        Host.Find<Game_Event_Manager_Master>().stickRotated_Event += () => rotated++;
 
         Host.Hold(0.3);
         Assert.Equal(length, Stick.localScale.y);
-        Assert.True(Until(() => Player.position.x > 0));
+        Assert.True(Until(() => Player.position.x > 0, 3));
         Assert.Equal(270, Stick.eulerAngles.z);
+        Host.Run(0.1);
+        Assert.Equal(1, rotated);
     }
 
     [Fact]
@@ -152,6 +156,8 @@ public class GameTests
         Play();
         var first = Tower;
         float right = first.position.x + first.localScale.x;
+        int followed = 0;
+        Host.Find<Game_Event_Manager_Master>().cameraFollowComplete_Event += () => followed++;
         GrowTo(first.position.x + 0.15f);
         Assert.True(Until(() => UI.inGameScoreText.text == "1"));
         Assert.Equal(right - 0.35f, Player.position.x, 3);
@@ -161,6 +167,7 @@ public class GameTests
         Assert.True(first.gameObject.activeSelf);
         Assert.InRange(Tower.position.x - Player.position.x, 2, 5);
         Assert.True(Until(() => Math.Abs(Camera.main.transform.position.x - Player.position.x - 12) < 0.05f, 3));
+        Assert.True(Until(() => followed == 1, 3));
 
         Host.Hold(0.3);
         Assert.True(Stick.localScale.y > 0.2f);
