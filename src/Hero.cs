@@ -105,7 +105,7 @@ public class Hero : MonoBehaviour
         stickCreator.stick.transform.GetChild(0).GetComponent<BoxCollider>().enabled = true;
     }
 
-    IEnumerator MoveHeroToNewTowePointRoutine()
+    IEnumerator MoveHeroToNewTowerPointRoutine()
     {
         while(transform.localPosition!=currentTower.HeroNewPosition.position)
         {
